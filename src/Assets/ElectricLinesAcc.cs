@@ -1,0 +1,147 @@
+using UnityEngine;
+
+public class ElectricLinesAcc : MonoBehaviour
+{
+
+    public float constantK = 1;
+    public float constantQ = 1;
+    public float constantC = 1;
+    public float velocityMultiplier;
+
+    public Vector3 [] allEndPoints;
+    public Vector3 endPoint;
+    public Vector3 theEndPoint;
+    public GameObject [] allPtCharges;
+    private LineRenderer EVectorLine;
+    
+    public Vector3 curlyr;
+    public Vector3 u;
+    public Vector3 rhat;
+    public Vector3 accel;
+    public float r;
+    public Vector3 velcty;
+    public float timeRet;
+    public float time;
+    public float Aa;
+    public float Bb;
+    public Vector3 Cc;
+    public Vector3 Dd;
+
+    public Vector3 [] velocities;
+    public Vector3 [] pathPoints;
+    public float [] timeStamps;
+
+    public GameObject ptCharge;
+    public int currentSpot;
+    public int retIndex;
+
+    public float minDistance;
+    public float Fj1;
+    public float Fj2;
+    public float Fj3;
+    public float Fj0;
+    public int retIndex1;
+    public int retIndex2;
+
+    public Vector3 electricField;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        EVectorLine = GetComponent<LineRenderer>();
+    }
+
+    void FixedUpdate()
+    {
+        // see if the ptCharge has been spawned
+        if (ptCharge == null) {
+            PopulateArrays();
+         }
+        else if (ptCharge != null) {
+            ElectricAccelerationLines();
+        }
+    }
+
+    private void PopulateArrays() {
+
+        ptCharge = GameObject.FindGameObjectWithTag("ptCharge");
+
+        if (ptCharge != null) {
+
+            pathPoints = ptCharge.GetComponent<FollowDrawnLine3>().pathPoints;
+            velocities = ptCharge.GetComponent<FollowDrawnLine3>().velocitiesAlongPath;
+            timeStamps = ptCharge.GetComponent<FollowDrawnLine3>().timeAlongPath;
+
+        }
+    }
+
+    public void ChangeVelocity(float newVelocity) {
+
+        velocityMultiplier = newVelocity;
+    }
+
+    public void ElectricAccelerationLines() {
+
+        currentSpot = ptCharge.GetComponent<FollowDrawnLine3>().currentSpot;
+        // populate stuff
+        velcty = velocityMultiplier * velocities[currentSpot];
+        time = timeStamps[currentSpot];
+
+        //loop thru all previous pathPoints in descending order utilizing int j to get all points between current and a previous spot
+        for(int j = currentSpot - 1; j > 0; j--) {
+
+            if (currentSpot < 3) {
+                
+                timeRet = 0;
+                retIndex = currentSpot;
+                break;
+            }
+
+            // 0 is the current point while 1 is the 'next' (by the end of the distance equations) point as we loop down 
+            Fj0 = constantC * (time - timeStamps[currentSpot]) - Vector3.Distance(transform.position, pathPoints[currentSpot]); 
+            Fj1 = constantC * (time - timeStamps[j]) - Vector3.Distance(transform.position, pathPoints[j]); // ret time and retarded position
+            Fj2 = constantC * (time - timeStamps[j - 1]) - Vector3.Distance(transform.position, pathPoints[j - 1]); // 'next' time and position
+
+            // when the magnitude of Fj1 is less than that of Fj2 we have the crossing of the boundary b/t spots
+            if (Mathf.Abs(Fj1) < Mathf.Abs(Fj2)) {
+
+                timeRet = timeStamps[j];
+                retIndex = j;
+                break;
+            }
+        }
+
+        // populate other values
+        r = constantC * (time - timeRet);
+        curlyr = transform.position - pathPoints[retIndex];
+        rhat = curlyr.normalized;
+
+        u = constantC * rhat - velcty; 
+
+        if (currentSpot < 2) {
+            accel = new Vector3(0,0,0);
+        }
+        else  {
+            accel = (velocityMultiplier * velocities[currentSpot] - velocityMultiplier * velocities[currentSpot - 1]) / (timeStamps[currentSpot] - timeStamps[currentSpot - 1]);
+        }
+        // my adaptation of the electric acceleration equation
+        Aa = constantQ * constantK;
+        Bb = r / Mathf.Pow(Vector3.Dot(curlyr, u), 3);
+        Cc = (Mathf.Pow(constantC,2) - Mathf.Pow(Vector3.Magnitude(velcty),2)) * u;
+        Dd = Vector3.Cross(curlyr, Vector3.Cross(u, accel));
+
+        electricField = Aa * Bb * (Cc + Dd);
+
+        // assign endpoints
+        theEndPoint = electricField + transform.position;
+
+        // change color and populate line positions
+        EVectorLine.material.color = Color.green;
+        EVectorLine.SetPosition(0, transform.position);
+        EVectorLine.SetPosition(1, theEndPoint);
+    }
+
+    public void PoyntingVectorLines() {
+
+    }
+}
