@@ -110,6 +110,8 @@ public class LabTests
         Assert.Equal(4, marker.currentSpot);
         AssertLine(new Vector3(1, 1, 0), new Vector3(-60, 0, -120), marker.GetComponent<LineRenderer>(), 0.01f);
         Assert.Equal(Color.green, marker.GetComponent<LineRenderer>().material.color);
+        // behind the path, with c = 1, no point crosses: the retarded point is the path's first
+        Assert.Equal(0, GridMarker<ElectricLinesAcc>("markerEl", new Vector3(0, 1, 0)).retIndex);
     }
 
     [Fact]
@@ -147,6 +149,7 @@ public class LabTests
         Assert.Equal(Color.blue, marker.GetComponent<LineRenderer>().material.color);
         Assert.NotEqual(0, Vector3.Cross(hidden.rhat, hidden.electricField).magnitude);
         AssertLine(new Vector3(1, 2, 0), Vector3.zero, hidden.GetComponent<LineRenderer>(), 0);
+        Assert.Equal(0, GridMarker<MagneticLinesAcc>("markerMag", new Vector3(0, 1, 0)).retIndex);
     }
 
     [Fact]
@@ -298,8 +301,8 @@ public class LabTests
         Assert.Equal(points, Enumerable.Range(0, path.positionCount).Select(path.GetPosition));
         FollowDrawnLine3 charge = GameObject.FindGameObjectWithTag("ptCharge").GetComponent<FollowDrawnLine3>();
         Assert.Equal(points, charge.pathPoints);
-        // recorded at the frames of 0.02 s, 0.06 s (none at 0.04 s, where it stood) and 0.08 s
-        Assert.Equal(new[] { 0.02f, 0.06f, 0.08f }, charge.timeAlongPath.Select(t => MathF.Round(t, 4)));
+        // recorded at the frames of 0.02 s, 0.06 s (none at 0.04 s, where it stood) and 0.08 s, from the first
+        Assert.Equal(new[] { 0f, 0.04f, 0.06f }, charge.timeAlongPath.Select(t => MathF.Round(t, 4)));
         Assert.Equal(new[] { Vector3.zero, new Vector3(10, 0, 0), new Vector3(0, 10, 0) }, charge.velocitiesAlongPath);
         Assert.NotNull(charge.GetComponent<Rigidbody>());
     }

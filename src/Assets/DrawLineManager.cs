@@ -51,7 +51,8 @@ public class DrawLineManager : MonoBehaviour
 
         FollowDrawnLine3 follower = Instantiate(chargePrefab).GetComponent<FollowDrawnLine3>();
         follower.pathPoints = points.ToArray();
-        follower.timeAlongPath = times.ToArray();
+        // times from the path's start, which the markers take as time 0
+        follower.timeAlongPath = times.ConvertAll(t => t - times[0]).ToArray();
         follower.velocitiesAlongPath = new Vector3[points.Count];
         for (int i = 1; i < points.Count; i++)
         {

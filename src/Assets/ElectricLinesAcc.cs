@@ -86,6 +86,9 @@ public class ElectricLinesAcc : MonoBehaviour
         // populate stuff
         velcty = velocityMultiplier * velocities[currentSpot];
         time = timeStamps[currentSpot];
+        // the path's first point unless the search below finds the crossing
+        timeRet = timeStamps[0];
+        retIndex = 0;
 
         //loop thru all previous pathPoints in descending order utilizing int j to get all points between current and a previous spot
         for(int j = currentSpot - 1; j > 0; j--) {
