@@ -73,15 +73,15 @@ public class GenerateGrid : MonoBehaviour
                 for (int z = 0; z < dimensions; z++)
                 {
                     // create and place each game object for physical spawn
-                    _markerEl = Instantiate(markerElectric) as GameObject;
+                    _markerEl = Instantiate(markerElectric);
                     _markerEl.transform.parent = electricParent.transform;
                     _markerEl.transform.position = new Vector3(x * spacing, y * spacing, z * spacing);
                     
-                    _markerMag = Instantiate(markerMagnetic) as GameObject;
+                    _markerMag = Instantiate(markerMagnetic);
                     _markerMag.transform.parent = magneticParent.transform;
                     _markerMag.transform.position = new Vector3(x * spacing, y * spacing, z * spacing);
 
-                    _markerPoy = Instantiate(markerPoynting) as GameObject;
+                    _markerPoy = Instantiate(markerPoynting);
                     _markerPoy.transform.parent = poyntingParent.transform;
                     _markerPoy.transform.position = new Vector3(x * spacing, y * spacing, z * spacing);
 

@@ -50,7 +50,7 @@ public class MenueControllerListener : MonoBehaviour
     private void DoTriggerPressed (object sender, ControllerInteractionEventArgs e)
     {
 
-      _colorMarker = Instantiate(colorMarkerPrefab) as GameObject;
+      _colorMarker = Instantiate(colorMarkerPrefab);
        _colorMarker.transform.position = transform.position;
         _colorMarker.transform.rotation = transform.rotation;
     }
@@ -80,7 +80,7 @@ public class MenueControllerListener : MonoBehaviour
                 for (int z = 0; z < dimensions; z++)
                 {
                     // create and place each game object
-                    _markerEl = Instantiate(markerPrefabEl) as GameObject;
+                    _markerEl = Instantiate(markerPrefabEl);
                     _markerEl.transform.parent = electricParent.transform;
                     _markerEl.transform.position = new Vector3(x * spacing, y * spacing, z * spacing);
                 }
