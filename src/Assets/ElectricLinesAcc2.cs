@@ -108,7 +108,7 @@ public class ElectricLinesAcc2 : MonoBehaviour
         u = constantC * rhat - velcty; 
 
         if (currentSpot == 0 || currentSpot == 1) {
-            accel = new Vector3(0,0,0);
+            accel = Vector3.zero;
         }
 
         else  {

@@ -116,7 +116,7 @@ public class MagneticLinesAcc : MonoBehaviour
         u = constantC * rhat - velcty; 
 
         if (currentSpot < 2) {
-            accel = new Vector3(0,0,0);
+            accel = Vector3.zero;
         }
         else {
             accel = (velocityMultiplier * velocities[currentSpot] - velocityMultiplier * velocities[currentSpot - 1])/(timeStamps[currentSpot] - timeStamps[currentSpot - 1]);
