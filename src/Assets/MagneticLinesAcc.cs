@@ -14,7 +14,7 @@ public class MagneticLinesAcc : MonoBehaviour
     private Vector3 endPoint;
     private Vector3 theEndPoint;
     public GameObject [] allPtCharges;
-    private LineRenderer EVectorLine;
+    private LineRenderer BVectorLine;
     
     public Vector3 curlyr;
     public Vector3 u;
@@ -48,7 +48,7 @@ public class MagneticLinesAcc : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        EVectorLine = GetComponent<LineRenderer>();
+        BVectorLine = GetComponent<LineRenderer>();
 
     }
 
@@ -137,9 +137,9 @@ public class MagneticLinesAcc : MonoBehaviour
         theEndPoint = magneticField + transform.position;
 
         // change color and populate line positions
-        EVectorLine.material.color = Color.blue;
-        EVectorLine.SetPosition(0, transform.position);
-        EVectorLine.SetPosition(1, theEndPoint);
+        BVectorLine.material.color = Color.blue;
+        BVectorLine.SetPosition(0, transform.position);
+        BVectorLine.SetPosition(1, theEndPoint);
     }
 
     public void ChangeVelocity(float newVelocity) {
