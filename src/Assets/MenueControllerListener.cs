@@ -22,7 +22,7 @@ public class MenueControllerListener : MonoBehaviour
     public GameObject electricParent;
     public GameObject leftController;
     private panelMoverController moveControls;
-    private Transform markerOrigin;
+    private Transform panelOrigin;
 
     public int dimensions = 4;
     public int spacing = 1;
@@ -118,12 +118,12 @@ public class MenueControllerListener : MonoBehaviour
     private IEnumerator SetPublicVariable()
     {
         yield return new WaitForSeconds(1);
-        markerOrigin = leftController.transform.Find("tip/attach/Cube");
-        if (markerOrigin != null)
+        panelOrigin = leftController.transform.Find("tip/attach/Cube");
+        if (panelOrigin != null)
         {
             Debug.Log("there is something");
-            moveControls.panelOrigin = markerOrigin.gameObject;
-            moveControls.panelScript = markerOrigin.GetComponent<panelMover>();
+            moveControls.panelOrigin = panelOrigin.gameObject;
+            moveControls.panelScript = panelOrigin.GetComponent<panelMover>();
         }
     }
 }
